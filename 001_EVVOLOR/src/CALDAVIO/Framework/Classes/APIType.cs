@@ -1,0 +1,8 @@
+namespace CALDAVIO.Framework.Classes
+{
+    public enum APIType
+    {
+        ActWebAPI = 0,
+        EVVOLOR
+    }
+}

@@ -1,0 +1,9 @@
+namespace EVVOLOR.Classes.Users
+{
+    public enum Status
+    {
+        Active = 0,
+        Inactive = 1,
+        Deleted = 2
+    }
+}
