@@ -1,4 +1,4 @@
-using CALDAVIO.Framework.Classes;
+using CALDAVIO.Framework.Classes.EVVOLOR;
 using EVVOLOR.Classes.Attachments;
 using System;
 

@@ -1,4 +1,4 @@
-using CALDAVIO.Framework.Classes.PickLists;
+using EVVOLOR.Classes.Picklists;
 
 namespace CALDAVIO.Framework.Classes.CustomEntities
 {

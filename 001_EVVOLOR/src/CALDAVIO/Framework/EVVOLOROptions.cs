@@ -2,12 +2,12 @@ using System;
 
 namespace CALDAVIO.Framework
 {
-    public sealed class CALDAVIOOptions
+    public sealed class EVVOLOROptions
     {
         public string Token { get; set; }
         public DateTime LastLoginTime { get; set; }
 
-        public CALDAVIOOptions()
+        public EVVOLOROptions()
         {
             LastLoginTime = DateTime.Now;
         }

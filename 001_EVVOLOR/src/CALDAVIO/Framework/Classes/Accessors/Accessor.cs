@@ -1,0 +1,6 @@
+namespace CALDAVIO.Framework.Classes.Accessors
+{
+    public class Accessor
+    {
+    }
+}

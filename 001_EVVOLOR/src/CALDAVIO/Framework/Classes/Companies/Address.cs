@@ -1,0 +1,6 @@
+namespace CALDAVIO.Framework.Classes.Companies
+{
+    public class Address
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace CALDAVIO.Framework.Classes.Metadata
+{
+    public class DateTimeFormat
+    {
+    }
+}
