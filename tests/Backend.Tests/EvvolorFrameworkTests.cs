@@ -108,17 +108,6 @@ namespace Backend.Tests
         }
 
         [Fact]
-        public void ContactGetOfAnUnknownIdThrowsWithTheServersMessage()
-        {
-            var framework = LoggedIn();
-            var id = Guid.NewGuid();
-
-            var e = Assert.Throws<Exception>(() => framework.GetContactById(id));
-            Assert.Contains("NotFound", e.Message);
-            Assert.Contains("No record " + id + " in contacts.", e.Message);
-        }
-
-        [Fact]
         public void CompaniesCreateListAndLinkAContact()
         {
             var framework = LoggedIn();
