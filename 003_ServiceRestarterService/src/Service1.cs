@@ -40,8 +40,19 @@ namespace ServiceRestarter.Service
             {
                 var timeNow = DateTime.Now;
                 // Settings are reread on every pass, so edits take effect without restarting this
-                // service; missing settings fall back to defaults.
-                var item = new ConfigManager().LoadConfig();
+                // service; missing settings fall back to defaults, and a file that can't be read
+                // is logged and tried again on the next pass.
+                ConfigItem item;
+                try
+                {
+                    item = new ConfigManager().LoadConfig();
+                }
+                catch (Exception ex)
+                {
+                    Logger.Instance.Log(ex.Message, KQC.Logging.LogLevel.Error);
+                    Thread.Sleep(1 * 1000);
+                    continue;
+                }
                 if (item == null) item = new ConfigItem();
                 // Only the hour and minute of these ticks are compared; the date part is ignored.
                 var timeConfig = new DateTime(item.RestartTimeTicks);
@@ -77,24 +88,25 @@ namespace ServiceRestarter.Service
             try
             {
                 //http://stackoverflow.com/questions/3237071/restarting-a-windows-service-through-a-windows-service/3237172#3237172
-                ServiceController controller = new ServiceController(serviceName);
-
-                int millisec1 = Environment.TickCount;
-                TimeSpan timeout = TimeSpan.FromMilliseconds(15000);
-                if (controller.Status != ServiceControllerStatus.Stopped && controller.Status != ServiceControllerStatus.StopPending)
+                using (ServiceController controller = new ServiceController(serviceName))
                 {
-                    controller.Stop();
-                    controller.WaitForStatus(ServiceControllerStatus.Stopped, timeout);
+                    int millisec1 = Environment.TickCount;
+                    TimeSpan timeout = TimeSpan.FromMilliseconds(15000);
+                    if (controller.Status != ServiceControllerStatus.Stopped && controller.Status != ServiceControllerStatus.StopPending)
+                    {
+                        controller.Stop();
+                        controller.WaitForStatus(ServiceControllerStatus.Stopped, timeout);
+                    }
+
+                    // count the rest of the timeout
+                    int millisec2 = Environment.TickCount;
+                    // Stop and start share one 15-second budget: a stop taking 4000 ms leaves 11000 ms
+                    // to reach Running.
+                    timeout = TimeSpan.FromMilliseconds(15000 - (millisec2 - millisec1));
+
+                    controller.Start();
+                    controller.WaitForStatus(ServiceControllerStatus.Running, timeout);
                 }
-
-                // count the rest of the timeout
-                int millisec2 = Environment.TickCount;
-                // Stop and start share one 15-second budget: a stop taking 4000 ms leaves 11000 ms
-                // to reach Running.
-                timeout = TimeSpan.FromMilliseconds(15000 - (millisec2 - millisec1));
-
-                controller.Start();
-                controller.WaitForStatus(ServiceControllerStatus.Running, timeout);
             }
             catch(Exception ex)
             {

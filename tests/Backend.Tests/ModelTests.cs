@@ -1,5 +1,6 @@
 using EVVOLOR.Classes.Lookups;
 using EVVOLOR.Classes.Picklists;
+using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
@@ -17,6 +18,8 @@ namespace Backend.Tests
             Assert.Contains("Within Last (days)", QueryOperator.GetDateOperators().Select(o => o.ToString()));
             Assert.DoesNotContain("Contains", QueryOperator.GetDateOperators().Select(o => o.ToString()));
             Assert.Equal("", new QueryLineItem().OperatorObject.ToString());
+            Assert.Contains(new QueryOperator(QueryOperatorEnum.EqualTo), QueryOperator.GetNumericOperators());
+            Assert.DoesNotContain(new QueryOperator(QueryOperatorEnum.Contains), QueryOperator.GetNumericOperators());
         }
 
         [Fact]
@@ -27,6 +30,7 @@ namespace Backend.Tests
             Assert.Equal("City (Contact)", city.ToString());
             Assert.True(city.Equals(new CustomizeColumnsObject(CRecordType.Contact, "CITY")));
             Assert.False(city.Equals(new CustomizeColumnsObject(CRecordType.Company, "City")));
+            Assert.Single(new HashSet<CustomizeColumnsObject> { city, new CustomizeColumnsObject(CRecordType.Contact, "CITY") });
         }
 
         [Fact]

@@ -21,8 +21,8 @@ namespace Backend.Tests
         {
             var manager = new ConfigManager();
             var savedConfig = File.Exists(manager.sConfigPath) ? File.ReadAllText(manager.sConfigPath) : null;
-            if (DateTime.Now.Second > 45) Thread.Sleep((61 - DateTime.Now.Second) * 1000);
-            manager.SaveConfig(new ConfigItem { RestartTimeTicks = DateTime.Now.Ticks, RestartSql = false, RestartApi = true });
+            if (DateTime.Now.Second > 42) Thread.Sleep((61 - DateTime.Now.Second) * 1000);
+            File.WriteAllText(manager.sConfigPath, "{\"RestartTimeTicks\": ");
 
             var service = new StartableService();
             var logFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
@@ -32,6 +32,8 @@ namespace Backend.Tests
             try
             {
                 service.Start();
+                Thread.Sleep(1500);
+                manager.SaveConfig(new ConfigItem { RestartTimeTicks = DateTime.Now.Ticks, RestartSql = false, RestartApi = true });
                 for (var i = 0; i < 100 && !log.Contains("ActConnectLink -"); i++)
                 {
                     Thread.Sleep(200);
@@ -46,6 +48,7 @@ namespace Backend.Tests
             }
 
             var lines = log.Split('\n');
+            Assert.Contains(lines, l => l.Contains("[Error] Couldn't load the configuration file."));
             Assert.Single(lines, l => l.Contains("[Info] Restarting services..."));
             Assert.Contains(lines, l => l.Contains("[Info] Restarting serivce: ActWebApiService"));
             Assert.Contains(lines, l => l.Contains("[Error] Unable to restart service. ActWebApiService"));

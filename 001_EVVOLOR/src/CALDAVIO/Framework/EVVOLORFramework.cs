@@ -469,7 +469,6 @@ namespace CALDAVIO.Framework
                     DefaultValueHandling = DefaultValueHandling.Ignore
                 };
 
-                if (!string.IsNullOrEmpty(Filter)) requestMessage.Headers.Add(Classes.EVVOLOR.HeaderConstants.FILTER, Filter);
                 if (isBodySerialized)
                 {
                     requestMessage.Content = new StringContent(

@@ -73,12 +73,14 @@ namespace EVVOLOR.Classes.Helpers
             if (string.IsNullOrEmpty(ImageText))
                 return null;
             byte[] bitmapData = Convert.FromBase64String(FixBase64ForImage(ImageText));
-            // The stream is left open because a GDI+ image may read from its stream after loading.
-            MemoryStream streamBitmap = new MemoryStream(bitmapData);
-            // Copying into a new Bitmap detaches the result from the stream; the cast throws if
-            // the decoded image is not a bitmap.
-            var bitmap = new Bitmap((Bitmap)Image.FromStream(streamBitmap));
-            return bitmap;
+            // Copying into a new Bitmap detaches the result from the stream, so the stream and the
+            // decoded image are disposed; the cast throws if the decoded image is not a bitmap.
+            using (MemoryStream streamBitmap = new MemoryStream(bitmapData))
+            using (Image decoded = Image.FromStream(streamBitmap))
+            {
+                var bitmap = new Bitmap((Bitmap)decoded);
+                return bitmap;
+            }
         }
 
         /// <summary>

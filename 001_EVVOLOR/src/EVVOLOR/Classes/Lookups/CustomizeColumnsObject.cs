@@ -36,12 +36,11 @@ namespace EVVOLOR.Classes.Lookups
         }
 
         /// <summary>
-        /// Hash uses the text without lowercasing, so objects equal by case-insensitive Equals can
-        /// hash differently.
+        /// Hash uses the lowercased text, so objects equal by case-insensitive Equals hash alike.
         /// </summary>
         public override int GetHashCode()
         {
-            return this.ToString().GetHashCode();
+            return this.ToString().ToLower().GetHashCode();
         }
     }
 }

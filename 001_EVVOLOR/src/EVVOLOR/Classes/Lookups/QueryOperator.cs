@@ -182,24 +182,24 @@ namespace EVVOLOR.Classes.Lookups
         }
 
         /// <summary>
-        /// Compares the enum name with obj.ToString(), not with obj's display label, so two
-        /// QueryOperators match only when their label equals the enum name, for example Contains.
+        /// Compares the display label with obj.ToString(), so two QueryOperators match when their
+        /// labels do.
         /// </summary>
         public override bool Equals(object obj)
         {
             if (obj != null)
             {
-                return Operator.ToString().Equals(obj.ToString());
+                return this.ToString().Equals(obj.ToString());
             }
             return false;
         }
 
         /// <summary>
-        /// Hashes the enum name, which fits the left side of the comparison in Equals.
+        /// Hashes the display label, which fits the left side of the comparison in Equals.
         /// </summary>
         public override int GetHashCode()
         {
-            return Operator.ToString().GetHashCode();
+            return this.ToString().GetHashCode();
         }
         #endregion
     }
