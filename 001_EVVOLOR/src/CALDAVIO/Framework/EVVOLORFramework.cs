@@ -54,15 +54,6 @@ namespace CALDAVIO.Framework
         public string SortDescending { get; set; } = "";
         public List<string> FieldsToSelect { get; set; }
 
-        [Flags]
-        private enum MySecurityProtocolType
-        {
-            Ssl3 = 48,
-            Tls = 192,
-            Tls11 = 768,
-            Tls12 = 3072,
-        }
-
         /// <summary>
         /// SDK to use to communicate with Web API
         /// </summary>
@@ -125,9 +116,7 @@ namespace CALDAVIO.Framework
             {
                 NullValueHandling = NullValueHandling.Ignore
             };
-            var deserializeObject = JsonConvert.DeserializeObject<T>(res, opts);
-
-            return deserializeObject;
+            return JsonConvert.DeserializeObject<T>(res, opts);
         }
 
         private void LoginIfNeeded()
@@ -210,12 +199,12 @@ namespace CALDAVIO.Framework
 
         private int GetTotalHeader(HttpResponseMessage result)
         {
-            if (result.Headers.Contains("X-Query-Total"))
+            if (result.Headers.Contains(Classes.EVVOLOR.HeaderConstants.TOTAL))
             {
                 // The first header value is parsed as an int. A non-numeric value throws, and
                 // because this runs inside RunGenericGetCommand the result of that request is
                 // lost. A missing value counts as 0.
-                return int.Parse(result.Headers.GetValues("X-Query-Total").FirstOrDefault() ?? "0");
+                return int.Parse(result.Headers.GetValues(Classes.EVVOLOR.HeaderConstants.TOTAL).FirstOrDefault() ?? "0");
             }
 
             return 0;
@@ -674,7 +663,7 @@ namespace CALDAVIO.Framework
             {
                 // This filter travels through RequestHeadersToSend under the header name "Filter",
                 // not through the Filter property. The header is cleared after this one request.
-                RequestHeadersToSend = new Dictionary<string, string> { { "Filter", $"OPPORTUNITYID = '{opportunityId}'" } };
+                RequestHeadersToSend = new Dictionary<string, string> { { Classes.EVVOLOR.HeaderConstants.FILTER, $"OPPORTUNITYID = '{opportunityId}'" } };
                 return RunGenericGetCommand<List<OpportunityProduct>>("api/OpportunityProducts", true, "");
             }
             catch (Exception e)
@@ -975,13 +964,7 @@ namespace CALDAVIO.Framework
                 Logger.GetInstance.Log("Login() called.");
                 // The user id is reset first, so a failed login leaves CurrentUserID as
                 // Guid.Empty.
-                _CurrentUserID = Guid.Empty;
-
-                //go on for username and password validation
-                string userInfo = UserName + ":" + _password;
-                // The encoded value is computed here, but only the plain Database, Username and
-                // Password headers are sent below.
-                var encodeduserInfo = Helpers.Base64Encode(userInfo);
+                _currentUserId = Guid.Empty;
 
                 using (var request = new HttpRequestMessage(HttpMethod.Get, WebApiUrl + "api/auth"))
                 {
@@ -1008,7 +991,7 @@ namespace CALDAVIO.Framework
                             Logger.GetInstance.Log("Logged in");
                         }
 
-                        _CurrentUserID = authorizationResult.CurrentUserId;
+                        _currentUserId = authorizationResult.CurrentUserId;
                         Token = authorizationResult.Token;
                         IsLoggedIn = true;
                         // LastLoginTime uses local time, which matches the DateTime.Now comparison
@@ -1037,15 +1020,14 @@ namespace CALDAVIO.Framework
             return IsLoggedIn;
         }
 
-        private Guid _CurrentUserID = Guid.Empty;
+        private Guid _currentUserId = Guid.Empty;
         public Guid CurrentUserID
         {
             get
             {
-                return _CurrentUserID;
+                return _currentUserId;
             }
         }
-        private Guid _currentUserId = Guid.Empty;
 
         /// <summary>
         /// Gets a list of users from the Users table as
@@ -1153,13 +1135,13 @@ namespace CALDAVIO.Framework
             }
         }
 
-        public Guid ClearRegularActivity(Guid actvityiId, Guid accessorId, History history)
+        public Guid ClearRegularActivity(Guid activityId, Guid accessorId, History history)
         {
             try
             {
                 // The DELETE request carries a JSON body with the history record, alongside the
                 // accessor id in the query string.
-                return RunGenericDeleteCommand<Guid>($"api/activities/clear/{actvityiId}?accessorId={accessorId}", history,
+                return RunGenericDeleteCommand<Guid>($"api/activities/clear/{activityId}?accessorId={accessorId}", history,
                     "", true);
             }
             catch (Exception e)

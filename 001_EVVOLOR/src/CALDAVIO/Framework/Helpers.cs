@@ -6,11 +6,6 @@ namespace CALDAVIO.Framework
 {
     internal static class Helpers
     {
-        public static string Base64Encode(string plainText)
-        {
-            return Convert.ToBase64String(Encoding.UTF8.GetBytes(plainText));
-        }
-
         /// <summary>
         /// Builds the text of a new exception from the message and those of the exception and its
         /// inner exceptions, and writes it to the log.
