@@ -57,7 +57,7 @@ namespace EVVOLOR.Classes.Activities
         /// </summary>
         public override string ToString()
         {
-            return Subject?.ToString();
+            return Subject;
         }
     }
     /// <summary>

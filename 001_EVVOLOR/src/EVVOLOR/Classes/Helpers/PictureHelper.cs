@@ -55,9 +55,7 @@ namespace EVVOLOR.Classes.Helpers
             using (MemoryStream m = new MemoryStream())
             {
                 image.Save(m, ImageFormat.Png);
-                byte[] imageBytes = m.ToArray();
-                string base64String = Convert.ToBase64String(imageBytes);
-                return base64String;
+                return Convert.ToBase64String(m.ToArray());
             }
 
         }
@@ -65,34 +63,33 @@ namespace EVVOLOR.Classes.Helpers
         /// <summary>
         /// Return image from a base64 string format
         /// </summary>
-        /// <param name="ImageText">base64 string</param>
+        /// <param name="imageText">base64 string</param>
         /// <returns>Image</returns>
-        public static Image GetImageFromString(string ImageText)
+        public static Image GetImageFromString(string imageText)
         {
             // Null or empty input gives null instead of a decode error.
-            if (string.IsNullOrEmpty(ImageText))
+            if (string.IsNullOrEmpty(imageText))
                 return null;
-            byte[] bitmapData = Convert.FromBase64String(FixBase64ForImage(ImageText));
+            byte[] bitmapData = Convert.FromBase64String(FixBase64ForImage(imageText));
             // Copying into a new Bitmap detaches the result from the stream, so the stream and the
             // decoded image are disposed; the cast throws if the decoded image is not a bitmap.
             using (MemoryStream streamBitmap = new MemoryStream(bitmapData))
             using (Image decoded = Image.FromStream(streamBitmap))
             {
-                var bitmap = new Bitmap((Bitmap)decoded);
-                return bitmap;
+                return new Bitmap((Bitmap)decoded);
             }
         }
 
         /// <summary>
         /// Remove space and newline character from base64 string
         /// </summary>
-        /// <param name="Image">base64 string</param>
+        /// <param name="imageText">base64 string</param>
         /// <returns>base64 string</returns>
-        public static string FixBase64ForImage(string Image)
+        public static string FixBase64ForImage(string imageText)
         {
             // Throws on null input; only CRLF pairs and spaces are removed, so a lone LF or tab
             // stays in the string.
-            System.Text.StringBuilder sbText = new System.Text.StringBuilder(Image, Image.Length);
+            System.Text.StringBuilder sbText = new System.Text.StringBuilder(imageText, imageText.Length);
             sbText.Replace("\r\n", string.Empty);
             sbText.Replace(" ", string.Empty);
             return sbText.ToString();

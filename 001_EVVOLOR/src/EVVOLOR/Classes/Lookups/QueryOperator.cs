@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace EVVOLOR.Classes.Lookups
 {
@@ -28,9 +27,8 @@ namespace EVVOLOR.Classes.Lookups
         {
             List<QueryOperator> lstData = new List<QueryOperator>();
 
-            foreach (QueryOperatorEnum item in Enum.GetValues(typeof(QueryOperatorEnum)).Cast<QueryOperatorEnum>()) {
-                QueryOperator oOperator = new QueryOperator(item);
-                lstData.Add(oOperator);
+            foreach (QueryOperatorEnum item in Enum.GetValues(typeof(QueryOperatorEnum))) {
+                lstData.Add(new QueryOperator(item));
             }
             return lstData;
         }

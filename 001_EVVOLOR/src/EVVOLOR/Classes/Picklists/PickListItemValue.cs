@@ -11,9 +11,9 @@ namespace EVVOLOR.Classes.Picklists
         /// </summary>
         public override string ToString()
         {
-            if (Description == null || Description.ToString() == "")
+            if (Description == null || Description == "")
                 return Value.ToString();
-            return Value.ToString() + " - " + Description.ToString();
+            return Value.ToString() + " - " + Description;
         }
     }
 }
