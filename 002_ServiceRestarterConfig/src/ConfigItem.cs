@@ -15,8 +15,7 @@ namespace ServiceRestarter.Config
         {
             // Only the time of day matters; the date is arbitrary, so 03:00 on any date gives the
             // 03:00 restart time.
-            System.DateTime DefaultDateTime = new System.DateTime(2000, 1, 1, 03, 00, 00);
-            RestartTimeTicks = DefaultDateTime.Ticks;
+            RestartTimeTicks = new System.DateTime(2000, 1, 1, 03, 00, 00).Ticks;
         }
     }
 }

@@ -72,9 +72,9 @@ namespace ServiceRestarter.Config
 				    File.Delete(sConfigPath);
 			    }
 
-                using (TextWriter input = File.CreateText(sConfigPath))
+                using (TextWriter writer = File.CreateText(sConfigPath))
 			    {
-				    input.Write(serialized);
+				    writer.Write(serialized);
 			    }
 			
 			    // Failures throw instead of returning false, so true is the only returned value.

@@ -23,7 +23,7 @@ namespace ServiceRestarter.Service
 
         protected override void OnStart(string[] args)
         {
-            var t = Task.Run(new Action(ProgramLoop), _cts.Token);
+            Task.Run(new Action(ProgramLoop), _cts.Token);
         }
 
         protected override void OnStop()
